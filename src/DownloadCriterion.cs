@@ -6,8 +6,6 @@ using System;
 using System.Linq;
 using EPiServer.Personalization;
 using EPiServer.Personalization.VisitorGroups;
-using EPiServer.ServiceLocation;
-using EPiServer.Core;
 using System.Web;
 using System.Security.Principal;
 
